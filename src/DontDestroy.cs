@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DontDestroy : MonoBehaviour
+{
+    private void Start()
+    {
+        // Keeps this object alive across scene loads; this works only for a root object.
+        Object.DontDestroyOnLoad(gameObject);
+    }
+}

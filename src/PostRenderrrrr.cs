@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// An empty component; attaching it has no effect.
+/// </summary>
+public class PostRenderrrrr : MonoBehaviour {
+}
