@@ -54,7 +54,7 @@ public class KPIManager : MonoBehaviour {
 	}
 	
 	void ItemPurchased(int itemNumber, int value){
-		if (UIActionManager.selectionType == UIActionManager.SELECTION_TYPES.SWORDS) {
+		if (UIActionManager.selectionType == SelectionType.SWORD) {
 			LogEvent("UnlockItem",new Dictionary<string, object>{
 				{"Type","Sword"},
 				{"ItemNumber",itemNumber},

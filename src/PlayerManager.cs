@@ -150,7 +150,7 @@ public class PlayerManager : MonoBehaviour {
 		CandyGenerator candyGenerator = GameUtils.GetCandyGeneratorScript();
 		// Only ordinary candies cost a life in non-timed levels; bombs go through BombHit, and
 		// power-up candies never cost one.
-		if(!Setup.timeBasedLevel && !(candyObject is BombScript) && !generatedAtPowerUp && candyObject.powerUpType == CandyObject.PowerUpType.NONE) {
+		if(!Setup.timeBasedLevel && !(candyObject is BombScript) && !generatedAtPowerUp && candyObject.powerUpType == GameConstants.POWERUPS_ENUM.none) {
 			HurtPlayer();
 		}
 	}

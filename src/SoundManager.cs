@@ -164,7 +164,7 @@ public class SoundManager : MonoBehaviour
 
         // Only plain candy sounds on generation; bombs have their own sound through
         // BOMB_GENERATED.
-        if (candyObject.powerUpType == PowerUpType.Default && !(candyObject is BombScript))
+        if (candyObject.powerUpType == GameConstants.POWERUPS_ENUM.none && !(candyObject is BombScript))
         {
             if (CandyGeneratorClip != null)
             {

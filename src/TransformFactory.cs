@@ -33,7 +33,7 @@ public class TransformFactory : MonoBehaviour {
 	/// power-up spawns, power-up objects or bombs.
 	/// </summary>
 	public void CreateShakeFallItem (CandyObject objectScript, bool generatedAtPowerUp) {
-		if (!PlayerManager.CAN_PLAY || Setup.timeBasedLevel || generatedAtPowerUp || objectScript.powerUpType != PowerUpType.None || objectScript is BombScript)
+		if (!PlayerManager.CAN_PLAY || Setup.timeBasedLevel || generatedAtPowerUp || objectScript.powerUpType != GameConstants.POWERUPS_ENUM.none || objectScript is BombScript)
 			return;
 		GameObject newGameObject = GameObject.Instantiate (faultShakeItem);
 		// Placed 0.6 units above the object, flattened onto z = 0.

@@ -1,0 +1,27 @@
+using System.Globalization;
+using System.Reflection.Emit;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Test helper: a clean engine and fresh game statics for every test.</summary>
+static class Game
+{
+    public static void Reset()
+    {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        Host.Reset();
+        // The game keeps much state in statics: run every static initializer of the game again
+        // (reflection won't run a type initializer twice, so it is called from emitted code).
+        foreach (System.Type type in typeof(Setup).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition || type.TypeInitializer == null) continue;
+            var rerun = new DynamicMethod("rerun", null, null, type.Module, true);
+            ILGenerator il = rerun.GetILGenerator();
+            il.Emit(OpCodes.Call, type.TypeInitializer);
+            il.Emit(OpCodes.Ret);
+            rerun.Invoke(null, null);
+        }
+    }
+}
