@@ -34,8 +34,8 @@ public class GameScore :MonoBehaviour {
 		
 		GlobalEventManager.AddListener<CandyObject, GameConstants.COMBOS_ENUM> (GlobalEvent.COMBO_REACHED, ComboReached);
 
-		// Loads only the best score of the mode active at this moment, so the other mode's best
-		// stays 0 in this instance.
+		// Loads only the best score of the mode active at this moment; LevelStarted loads the best
+		// of the mode being started.
 		GetAndSetPersistedScore ();
 	}
 	
@@ -120,14 +120,14 @@ public class GameScore :MonoBehaviour {
 		score = score+ value;
 		
 		
-		// A classic best score is replaced, and saved, when the running score reaches or passes
-		// it. A tie also counts, so an equal score saves again.
+		// The best score of the mode being played is replaced, and saved, when the running score
+		// reaches or passes it. A tie also counts, so an equal score saves again.
 		if(!Setup.timeBasedLevel && highScore <= score)
 		{
 			highScore = score;
 			SaveScore ();
 		}
-		else{
+		else if(Setup.timeBasedLevel && mode2HighScore <= score){
 			mode2HighScore = score;
 			SaveScore ();
 		}
@@ -173,6 +173,7 @@ public class GameScore :MonoBehaviour {
 		///</summary>
 		///
 		score = 0;
+		GetAndSetPersistedScore ();
 		// The level type is passed on as the game mode: 0 means classic and any other value means
 		// timed.
 		SendScoreResults (type);

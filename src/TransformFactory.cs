@@ -8,9 +8,11 @@ public class TransformFactory : MonoBehaviour {
 
 	private void Start () {
 		faultShakeItem = Resources.Load ("FaultShakePrefab") as GameObject;
+		GlobalEventManager.AddListener<CandyObject, bool> (GlobalEvent.CANDY_FELL, CreateShakeFallItem);
 	}
 
 	private void OnDestroy () {
+		GlobalEventManager.RemoveListener<CandyObject, bool> (GlobalEvent.CANDY_FELL, CreateShakeFallItem);
 	}
 
 	/// <summary>

@@ -75,13 +75,24 @@ public class UIActionManager : MonoBehaviour {
 
     public void SwordSelectionChanged( int value) {
 
-        // Locked swords are ignored, so no selection event is sent for them.
+        // A locked sword opens the purchase window instead, or the not-enough-gold panel.
         bool result = Setup.CheckUnlocked(value);
 
         if (result) {
             GlobalEventManager.Broadcast<int, bool>(GlobalEvent.SWORD_SELECTION_CHANGED, value, false);
+        } else {
+            selectionType = SelectionType.SWORD;
+            ShowPurchaseWindow(value);
         }
         
+    }
+
+    void ShowPurchaseWindow(int value) {
+        if (PlayerManager.goldNumberStatic >= GameConstants.ITEM_PRICE_VALUE) {
+            GlobalEventManager.Broadcast<int, int>(GlobalEvent.SHOWE_INDIVIDUAL_PURCHASE_WINDOW, value, GameConstants.ITEM_PRICE_VALUE);
+        } else {
+            GlobalEventManager.Broadcast(GlobalEvent.SHOW_DONT_HAVE_ENOUGH);
+        }
     }
 
 	
@@ -113,6 +124,9 @@ public class UIActionManager : MonoBehaviour {
 
         if (result) {
             GlobalEventManager.Broadcast<int>(GlobalEvent.BACKGROUND_SELECTION_CHANGED, value);
+        } else {
+            selectionType = SelectionType.BACKGROUND;
+            ShowPurchaseWindow(value);
         }
     }
 	
