@@ -1,4 +1,5 @@
 using System.Globalization;
+using System.Reflection;
 using System.Reflection.Emit;
 using UnityEngine;
 using Xunit;
@@ -12,11 +13,15 @@ static class Game
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Host.Reset();
-        // The game keeps much state in statics: run every static initializer of the game again
-        // (reflection won't run a type initializer twice, so it is called from emitted code).
+        // The game keeps much state in statics: clear them and run every static initializer of
+        // the game again (reflection won't run a type initializer twice, so it is called from
+        // emitted code).
         foreach (System.Type type in typeof(Setup).Assembly.GetTypes())
         {
-            if (type.IsGenericTypeDefinition || type.TypeInitializer == null) continue;
+            if (type.IsGenericTypeDefinition) continue;
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, null);
+            if (type.TypeInitializer == null) continue;
             var rerun = new DynamicMethod("rerun", null, null, type.Module, true);
             ILGenerator il = rerun.GetILGenerator();
             il.Emit(OpCodes.Call, type.TypeInitializer);
