@@ -44,7 +44,7 @@ public class input : MonoBehaviour
 			Vector3 point = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 			point.z = 0;
 
-			lastPoint = new Vector2 (10, 10);
+			lastPoint = new Vector2 (point.x, point.y);
 			inputPoints.Add (lastPoint);
 
 			resolve ();
@@ -62,22 +62,18 @@ public class input : MonoBehaviour
 
 			// Points closer than minDistance are dropped. The exception is the second point, which
 			// only needs initialDistance.
-			if (ds < minDistance) {
+			if (ds >= minDistance || (inputPoints.Count <= 1 && ds >= initialDistance)) {
 
-				if (inputPoints.Count > 1 || ds < initialDistance) {
-					return;
+				inputPoints.Add (newPoint);
+
+				if (inputPoints.Count > 10) {
+					inputPoints.RemoveAt (0);
 				}
+
+				lastPoint = newPoint;
+
+				resolve ();
 			}
-
-			inputPoints.Add (newPoint);
-
-			if (inputPoints.Count > 10) {
-				inputPoints.RemoveAt (0);
-			}
-
-			lastPoint = newPoint;
-
-			resolve ();
 		}
 		// Release only stops adding points. Decay below empties the trail.
 		if (Input.GetMouseButtonUp (0)) {

@@ -38,6 +38,13 @@ public class LibraryTests
         Assert.Equal(10, most);
         Vector3 last = World(40 * 29, 300);
         Assert.Equal(new Vector2(last.x, last.y), points[points.Count - 1]);
+        // A release without moving ends the drag, and the next touch starts where it lands.
+        Input.SetMouse(new Vector3(40 * 29, 300, 0), false);
+        Host.RunSeconds(0.2f);
+        Input.SetMouse(new Vector3(100, 100, 0), true);
+        Host.Frame();
+        Vector3 start = World(100, 100);
+        Assert.Equal(new Vector2(start.x, start.y), points[0]);
 
         ResolverRadialChaikin.iterations = 1;
         var stroke = new List<Vector2> { new Vector2(0, 0), new Vector2(100, 0), new Vector2(110, 0), new Vector2(200, 0), new Vector2(200, 100) };
