@@ -67,10 +67,10 @@ public class GoldMover : MonoBehaviour
 	{
 		GlobalEventManager.Broadcast (GlobalEvent.PLAY_PLUS_ONE_ANIMATION);
 		candyObject.ChangeRenderLayers ();
-		// The coin keeps flying for 2 seconds before the candy is force-removed and this object
-		// destroyed.
+		// The coin keeps flying for 2 seconds before the candy is force-removed and this mover
+		// removed from the candy's half, which the pooled candy keeps.
 		yield return new WaitForSeconds (2f);
 		candyObject.ForceRemove ();
-		Destroy (gameObject);
+		Destroy (this);
 	}
 }
