@@ -1,8 +1,8 @@
 // Stand-in for the swipe-trail kit the game's swords use (SlashKit, SlashFadeMode). While its
 // touch is held (the mouse is touch 0) it records the pointer's world points, drops those older
 // than maxAge, and keeps an EdgeCollider2D on its object along the current path, so the physics
-// reports contacts with candies. Nothing is drawn: width, minimumGap, fadeMode and slashEffect
-// are only held.
+// reports contacts with candies; lifting the touch ends the path. Nothing is drawn: width,
+// minimumGap, fadeMode and slashEffect are only held.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -33,9 +33,9 @@ public class SlashKit : MonoBehaviour
     void Update()
     {
         bool held = touchID == 0 && Input.GetMouseButton(0);
+        if (held != wasHeld) pathStart = points.Count;   // a new touch starts a new path; a lifted one cuts no more
         if (held)
         {
-            if (!wasHeld) pathStart = points.Count;      // a new touch starts a new path
             Camera cam = Camera.main;
             if (cam != null) Record(cam.ScreenToWorldPoint(Input.mousePosition));
         }
