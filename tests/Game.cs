@@ -29,4 +29,12 @@ static class Game
             rerun.Invoke(null, null);
         }
     }
+
+    /// <summary>Loads the example's scenes, boots and waits for the menu (Landing).</summary>
+    public static void BootToMenu()
+    {
+        Player.Load();
+        Host.Boot();
+        Player.Wait(1.5f);
+    }
 }

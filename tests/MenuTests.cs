@@ -7,13 +7,6 @@ using Xunit;
 /// timed rounds, pause, restart and the ways home.</summary>
 public class MenuTests
 {
-    static void BootToMenu()
-    {
-        Player.Load();
-        Host.Boot();
-        Player.Wait(1.5f);
-    }
-
     [Fact]
     public void Job01_BootMakesManagersAndSwordsThenTheMenuLoadsWithItsMusic()
     {
@@ -42,7 +35,7 @@ public class MenuTests
     public void Job02_PlayGameSplitsTheClassicItemAndStartsAClassicRound()
     {
         Game.Reset();
-        BootToMenu();
+        Game.BootToMenu();
         var started = new List<int>();
         GlobalEventManager.AddListener<int>(GlobalEvent.LEVEL_STARTED, started.Add);
 
@@ -62,7 +55,7 @@ public class MenuTests
     public void Job03_PlayGameTimeBasedShowsOneMinuteThenCountsDown()
     {
         Game.Reset();
-        BootToMenu();
+        Game.BootToMenu();
         var started = new List<int>();
         GlobalEventManager.AddListener<int>(GlobalEvent.LEVEL_STARTED, started.Add);
 
@@ -82,7 +75,7 @@ public class MenuTests
     public void Job16_PauseResumeRestartGoHomeAndCloseTheResultWindow()
     {
         Game.Reset();
-        BootToMenu();
+        Game.BootToMenu();
         Player.Tap("PlayGame");
         Player.Wait(1.5f);
         var restarted = new List<int>();

@@ -15,9 +15,7 @@ public class PlayTests
     {
         Game.Reset();
         UnityEngine.Random.InitState(seed);
-        Player.Load();
-        Host.Boot();
-        Player.Wait(1.5f);
+        Game.BootToMenu();
         Player.Tap(button);
         Player.Wait(1.5f);
         Assert.Equal(GameConstants.LEVEL_2, Host.ActiveScene);

@@ -9,13 +9,6 @@ using Xunit;
 /// example's scenes: the result window's gifts, the store, the dialogs and the demo slash.</summary>
 public class StoreTests
 {
-    static void BootToMenu()
-    {
-        Player.Load();
-        Host.Boot();
-        Player.Wait(1.5f);
-    }
-
     // A round from the menu (PlayGame or PlayGameTimeBased), ended by Lose.
     static Transform PlayAndLose(string mode)
     {
@@ -55,7 +48,7 @@ public class StoreTests
         Game.Reset();
         UnityEngine.Random.InitState(3);
         PlayerPrefs.SetInt(GameConstants.HIGH_SCORE1_STRING, 30);
-        BootToMenu();
+        Game.BootToMenu();
         var sent = new List<(int score, int best)>();
         GlobalEventManager.AddListener<int, int>(GlobalEvent.SCORE_RESULT_SENT, (s, b) => sent.Add((s, b)));
 
@@ -82,7 +75,7 @@ public class StoreTests
     {
         Game.Reset();
         PlayerPrefs.SetInt("GOLD_NUMBER", 40);
-        BootToMenu();
+        Game.BootToMenu();
         Transform window = PlayAndLose("PlayGame");
         Assert.True(window.FindChild("BlueRibbon").gameObject.activeSelf);
         Assert.Equal("Free gift of gold coins", RibbonText(window, "BlueRibbon"));
@@ -110,7 +103,7 @@ public class StoreTests
         UnityEngine.Random.InitState(1);
         PlayerPrefs.SetInt("GOLD_NUMBER", 150);
         PlayerPrefs.SetString("FIRST_TIME", "FIRST_TIME");
-        BootToMenu();
+        Game.BootToMenu();
         Transform window = PlayAndLose("PlayGame");
         Assert.Equal(2, Menus.collectionOperation);
         Assert.Equal("Win a prize", RibbonText(window, "BlueRibbon"));
@@ -142,7 +135,7 @@ public class StoreTests
         Game.Reset();
         PlayerPrefs.SetString(Setup.SWORD_2_INDEX, "true");
         PlayerPrefs.SetString(Setup.BACKGROUND_4_INDEX, "true");
-        BootToMenu();
+        Game.BootToMenu();
         Player.Tap("ShowUIConfigurations");
         Transform chooser = GameObject.FindGameObjectWithTag("ChooserPanel").transform;
         Transform swords = chooser.FindChild("SwordsPanel"), backgrounds = chooser.FindChild("BackgroundsPanel");
@@ -172,7 +165,7 @@ public class StoreTests
     {
         Game.Reset();
         PlayerPrefs.SetInt("GOLD_NUMBER", 100);
-        BootToMenu();
+        Game.BootToMenu();
         var bought = new List<(int item, int price)>();
         int spins = 0;
         GlobalEventManager.AddListener<int, int>(GlobalEvent.CONFIRM_PURCHASE_ITEM, (i, p) => bought.Add((i, p)));
@@ -208,7 +201,7 @@ public class StoreTests
     public void Job23_CreditsDialogShowsAndHides()
     {
         Game.Reset();
-        BootToMenu();
+        Game.BootToMenu();
         GameObject credits = Canvas("CreditsDialog").gameObject;
         Assert.False(credits.activeSelf);
         Player.Tap("ShowCreditsDialog");
@@ -222,7 +215,7 @@ public class StoreTests
     public void Job24_ShareReachesTheAndroidActivityWithTheMessageAndTheLink()
     {
         Game.Reset();
-        BootToMenu();
+        Game.BootToMenu();
         TextWriter console = Console.Out;
         var output = new StringWriter();
         Console.SetOut(output);
@@ -237,7 +230,7 @@ public class StoreTests
     {
         Game.Reset();
         PlayerPrefs.SetInt("GOLD_NUMBER", 100);
-        BootToMenu();
+        Game.BootToMenu();
         int chosen = 0;
         GlobalEventManager.AddListener(GlobalEvent.SWORD_CHOOSEN, () => chosen++);
         Player.Tap("ShowUIConfigurations");
