@@ -16,7 +16,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static float time { get; internal set; }
-        public static float unscaledDeltaTime { get; internal set; }
         public static int frameCount { get; internal set; }
         // Inside FixedUpdate the step is the fixed one, as in Unity.
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : delta; } internal set { delta = value; } }
@@ -24,7 +23,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             delta = 0; fixedAccumulator = 0; inFixedStep = false; timeScale = 1f; fixedDeltaTime = 0.02f;
-            time = 0; unscaledDeltaTime = 0; frameCount = 0;
+            time = 0; frameCount = 0;
         }
     }
 
@@ -84,8 +83,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
         public static void LogException(Exception e) { Host.LogException(e); }
     }
 
@@ -141,7 +138,6 @@ namespace UnityEngine
             string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
             return File.Exists(file) ? new TextAsset(File.ReadAllText(file)) { name = path } : null;
         }
-        public static T Load<T>(string path) where T : Object { return Load(path) as T; }
     }
 
     public class TextAsset : Object
@@ -176,8 +172,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        public Material() { }
-        public Material(Material source) { color = source.color; name = source.name; }
     }
 
     public class Mesh : Object
@@ -195,7 +189,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; }
         public void Stop() { isPlaying = false; }
@@ -209,8 +202,6 @@ namespace UnityEngine
     {
         public bool playing = true;
         public void Stop() { playing = false; }
-        public void Play(string stateName) { playing = true; }
-        public void SetTrigger(string name) { }
     }
 
     public class Renderer : Component
@@ -247,7 +238,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5f;
-        public bool orthographic = true;
 
         public static Camera main
         {

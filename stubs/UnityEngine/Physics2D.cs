@@ -103,19 +103,11 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 point;
-        public Collider2D collider;
-        public Collider2D otherCollider;
     }
 
     public class Collision2D
     {
-        public Collider2D collider;
-        public Collider2D otherCollider;
         public ContactPoint2D[] contacts;
-        public Vector2 relativeVelocity;
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.GetComponent<Rigidbody2D>(); } }
     }
 
     public static class Physics2D
@@ -124,13 +116,11 @@ namespace UnityEngine
         static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
         static Dictionary<(Collider2D, Collider2D), Vector2> touching = new Dictionary<(Collider2D, Collider2D), Vector2>();
 
-        public static void IgnoreLayerCollision(int layer1, int layer2) { IgnoreLayerCollision(layer1, layer2, true); }
-        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
+        public static void IgnoreLayerCollision(int layer1, int layer2)
         {
-            var key = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
-            if (ignore) ignored.Add(key); else ignored.Remove(key);
+            ignored.Add((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
         }
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
+        static bool GetIgnoreLayerCollision(int layer1, int layer2)
         {
             return ignored.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
         }
@@ -179,16 +169,9 @@ namespace UnityEngine
 
         static void Notify(Collider2D a, Collider2D b, Vector2 point, string message)
         {
-            Host.Send(a.gameObject, message, MakeCollision(b, a, point));
-            Host.Send(b.gameObject, message, MakeCollision(a, b, point));
-        }
-
-        static Collision2D MakeCollision(Collider2D other, Collider2D self, Vector2 point)
-        {
-            var contact = new ContactPoint2D { point = point, collider = other, otherCollider = self };
-            Rigidbody2D ra = other.GetComponent<Rigidbody2D>(), rb = self.GetComponent<Rigidbody2D>();
-            Vector2 va = ra != null ? ra.velocity : Vector2.zero, vb = rb != null ? rb.velocity : Vector2.zero;
-            return new Collision2D { collider = other, otherCollider = self, contacts = new[] { contact }, relativeVelocity = va - vb };
+            var collision = new Collision2D { contacts = new[] { new ContactPoint2D { point = point } } };
+            Host.Send(a.gameObject, message, collision);
+            Host.Send(b.gameObject, message, collision);
         }
 
         // Does any segment of the edge cross the other collider's bounds? The first point of
