@@ -13,6 +13,7 @@ static class Game
     {
         CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Host.Reset();
+        UnityEngine.Random.InitState(0);        // a test that needs one outcome seeds its own
         // The game keeps much state in statics: clear them and run every static initializer of
         // the game again (reflection won't run a type initializer twice, so it is called from
         // emitted code).
