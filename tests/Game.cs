@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Globalization;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -37,5 +38,14 @@ static class Game
         Player.Load();
         Host.Boot();
         Player.Wait(1.5f);
+    }
+
+    /// <summary>The sword trails that Setup keeps under the object tagged DontDestroy.</summary>
+    public static List<SlashKit> Trails()
+    {
+        var kits = new List<SlashKit>();
+        foreach (Transform t in GameObject.FindGameObjectWithTag("DontDestroy").transform)
+            if (t.GetComponent<SlashKit>() != null) kits.Add(t.GetComponent<SlashKit>());
+        return kits;
     }
 }

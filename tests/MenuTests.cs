@@ -21,10 +21,7 @@ public class MenuTests
         Setup setup = Object.FindObjectOfType<Setup>();
         Assert.NotNull(setup.GetComponent<PlayerManager>());
         Assert.NotNull(setup.GetComponent<UIManager>());
-        int swords = 0;
-        foreach (Transform t in GameObject.FindGameObjectWithTag("DontDestroy").transform)
-            if (t.GetComponent<SlashKit>() != null) swords++;
-        Assert.Equal(5, swords);
+        Assert.Equal(5, Game.Trails().Count);
         AudioSource music = setup.GetComponent<AudioSource>();
         Assert.Same(Resources.Load("sounds/MenuLoop"), music.clip);
         Assert.True(music.isPlaying);

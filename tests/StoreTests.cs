@@ -29,14 +29,6 @@ public class StoreTests
 
     static Transform Canvas(string path) { return Setup.canvas.transform.FindChild(path); }
 
-    static List<SlashKit> Trails()
-    {
-        var kits = new List<SlashKit>();
-        foreach (Transform t in GameObject.FindGameObjectWithTag("DontDestroy").transform)
-            if (t.GetComponent<SlashKit>() != null) kits.Add(t.GetComponent<SlashKit>());
-        return kits;
-    }
-
     static string RibbonText(Transform window, string ribbon)
     {
         return window.FindChild(ribbon + "/MainImage/Text").GetComponent<Text>().text;
@@ -144,12 +136,12 @@ public class StoreTests
         Player.Tap("ChangeToBackgroundsTab");
         Assert.True(backgrounds.GetSiblingIndex() > swords.GetSiblingIndex());
 
-        List<SlashKit> before = Trails();
+        List<SlashKit> before = Game.Trails();
         Player.Tap("SwordSelectionChanged", 2);
         Assert.Equal(2, PlayerPrefs.GetInt("SWORD_SELECTION"));
         Assert.All(before, kit => Assert.True(kit == null));
-        Assert.Equal(5, Trails().Count);
-        Assert.All(Trails(), kit => Assert.Equal("Sword3(Clone)", kit.name));
+        Assert.Equal(5, Game.Trails().Count);
+        Assert.All(Game.Trails(), kit => Assert.Equal("Sword3(Clone)", kit.name));
 
         Player.Tap("BackgroundSelectionChanged", 4);
         Assert.Equal(4, PlayerPrefs.GetInt("BACKGROUND_SELECTION"));
@@ -242,7 +234,7 @@ public class StoreTests
         List<Vector3> path = Mover.pathPoints;
         Assert.Equal(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources/MyFile.txt")).Length, path.Count);
         SlashKit kit = Mover.slashKit;
-        Assert.Contains(kit, Trails());
+        Assert.Contains(kit, Game.Trails());
         EdgeCollider2D edge = kit.GetComponent<EdgeCollider2D>();
         Transform mover = Canvas("Mover");
         var walked = new List<Vector3> { mover.position };
