@@ -98,6 +98,9 @@ public static class Player
             Ui(t, "Text", typeof(Text));
             Ui(t, "ImageContainer", typeof(Image));
         }
+        // The box's clip: blank, with the animation events that GiftAnimationScript is written for.
+        gift.AddComponent<Animator>().events.AddRange(new[] { (0.1f, "PlayBoxShakingSound"),
+            (0.8f, "PlayBoxOpened"), (1.0f, "PlayInternalAnimation"), (2.0f, "AnimationFinished") });
         gift.AddComponent<GiftAnimationScript>();
 
         canvas.AddComponent<Setup>();       // last: its Awake looks up everything above
@@ -222,13 +225,14 @@ public static class Player
         }
     }
 
-    // The piñata rig: a rope of eight links, the first holding the breakable joint, and the piñata
-    // hanging below them. The joint stand-in holds no body, so the piñata body is kinematic.
+    // The piñata rig: a rope of nine links, the first holding the breakable joint, and the piñata
+    // hanging below them as the tenth child. The joint stand-in holds no body, so the piñata body
+    // is kinematic.
     static void Horse()
     {
         GameObject horse = Asset("Horse");
-        var links = new GameObject[8];
-        for (int i = 0; i < 8; i++)
+        var links = new GameObject[9];
+        for (int i = 0; i < 9; i++)
         {
             links[i] = Child(horse, "Link" + i);
             links[i].transform.localPosition = new Vector3(0, -0.35f * i, 0);

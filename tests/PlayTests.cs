@@ -344,6 +344,11 @@ public class PlayTests
         }
         Assert.Equal(1, frenzy);
         Assert.NotNull(Object.FindObjectOfType<FierceGeneratorComponent>());
+        // The rig's nine rope links are gone and the piñata's halves fly apart.
+        Transform first = pinata.transform.GetChild(0), second = pinata.transform.GetChild(1);
+        Assert.Equal(1, pinata.transform.parent.childCount);
+        Assert.True(first.gameObject.activeSelf && second.gameObject.activeSelf);
+        Assert.True(first.GetComponent<Rigidbody2D>().velocity.x * second.GetComponent<Rigidbody2D>().velocity.x < 0);
         Assert.Empty(Host.Errors);
     }
 

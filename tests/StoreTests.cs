@@ -108,16 +108,15 @@ public class StoreTests
         int item = ticks[0].item;
         Transform gift = Canvas("GiftAnimation");
         Assert.True(gift.gameObject.activeSelf);
-        if (UIActionManager.selectionType == SelectionType.SWORD)
-        {
-            Assert.True(Setup.CheckUnlocked(item));
-            Assert.Equal(Setup.GetSwordName(item), gift.FindChild("SwordGiftContainer/Text").GetComponent<Text>().text);
-        }
-        else
-        {
-            Assert.True(Setup.CheckUnlockedBackground(item));
-            Assert.Equal(Setup.GetBackgroundName(item), gift.FindChild("BackgroundGiftContainer/Text").GetComponent<Text>().text);
-        }
+        bool sword = UIActionManager.selectionType == SelectionType.SWORD;
+        Assert.True(sword ? Setup.CheckUnlocked(item) : Setup.CheckUnlockedBackground(item));
+
+        // The box's clip opens the won item's container through its animation events.
+        Player.Wait(2f);
+        Transform container = gift.FindChild(sword ? "SwordGiftContainer" : "BackgroundGiftContainer");
+        Assert.True(container.gameObject.activeSelf);
+        Assert.NotNull(container.FindChild("ImageContainer").GetComponent<Image>().sprite);
+        Assert.Equal(sword ? Setup.GetSwordName(item) : Setup.GetBackgroundName(item), container.FindChild("Text").GetComponent<Text>().text);
         Assert.Empty(Host.Errors);
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's services and plain components: Time, Input, Application,
-// Screen, Debug, PlayerPrefs, Resources, scenes, the orthographic Camera, and renderers, audio,
-// animator and assets that only hold what is set on them (nothing is drawn or heard).
+// Screen, Debug, PlayerPrefs, Resources, scenes, the orthographic Camera, an Animator that plays
+// its clip's events, and renderers, audio and assets that only hold what is set on them (nothing
+// is drawn or heard).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -201,7 +202,23 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public bool playing = true;
+        /// <summary>The clip's animation events in time order, as the host gives them.</summary>
+        public List<(float time, string function)> events = new List<(float time, string function)>();
+        float clipTime;
+        int next;
+
         public void Stop() { playing = false; }
+
+        internal void Rewind() { clipTime = 0; next = 0; }
+
+        // Runs the clip with scaled time and sends each event reached once, as SendMessage.
+        internal void Advance(float deltaTime)
+        {
+            if (!playing || next >= events.Count || !isActiveAndEnabled) return;
+            clipTime += deltaTime;
+            while (next < events.Count && events[next].time <= clipTime && isActiveAndEnabled)
+                Host.Send(gameObject, events[next++].function, null);
+        }
     }
 
     public class Renderer : Component
