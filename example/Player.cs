@@ -88,6 +88,9 @@ public static class Player
         purchase.AddComponent<IndividualItemPurchaseDialog>();
         foreach (string tag in new[] { "PurchaseButton", "CancelPurchaseButton", "DontHaveEnoughGold", "CloseDontHave" })
             Tagged(c, tag);
+        // The purchase window's buttons side by side.
+        c.FindChild("PurchaseButton").GetComponent<RectTransform>().anchoredPosition = new Vector2(150, -240);
+        c.FindChild("CancelPurchaseButton").GetComponent<RectTransform>().anchoredPosition = new Vector2(-150, -240);
         Ui(Ui(Tagged(c, "WatchVideoDialog").transform, "Container").transform, "GoldValue", typeof(Text));
         Tagged(c, "CloseWatchVideoDialog");
         Tagged(c, "CreditsDialog");

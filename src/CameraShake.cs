@@ -7,11 +7,13 @@ public class CameraShake : MonoBehaviour {
 
 	public float shakeAmount = 0.7f;
 	public float decreaseFactor = 1.0f;
+	float startShakeAmount;
 
 	Vector3 originalPos;
 
 	void Awake() {
 
+		startShakeAmount = shakeAmount;
 		if(camTransform == null) {
 			camTransform = GetComponent(typeof(Transform)) as Transform;
 		}
@@ -25,14 +27,14 @@ public class CameraShake : MonoBehaviour {
     /// </summary>
     void ShakeCamera() {
         shake = 30f;
+        shakeAmount = startShakeAmount;
         StartCoroutine(stopAfterAWhile());
     }
 
     System.Collections.IEnumerator stopAfterAWhile(){
         while(shake> 0){
             shake -= 2f;
-            // shakeAmount is never reset, so each shake is 0.75 weaker than the last and at 0.7 it
-            // goes negative after the first one.
+            // Each shake fades from its starting amount: at 0.7 it ends near -0.05.
             shakeAmount -= 0.05f;
             yield return new WaitForSeconds(0.1f);
         }

@@ -45,6 +45,8 @@ public class CandyObject : MonoBehaviour
 
     private int firstChildSpriteRendererIndex;
 
+    private string firstChildSortingLayerName;
+
     private Vector2 forceToApply;
 
     private void Awake()
@@ -72,6 +74,7 @@ public class CandyObject : MonoBehaviour
             itemTwoPosition = secondChild.position;
             childSpriteRenderer = firstChild.GetComponent<SpriteRenderer>();
             firstChildSpriteRendererIndex = childSpriteRenderer.sortingOrder;
+            firstChildSortingLayerName = childSpriteRenderer.sortingLayerName;
         }
 
         firstChild.gameObject.SetActive(false);
@@ -135,7 +138,8 @@ public class CandyObject : MonoBehaviour
             }
         }
 
-        // Undoes the sorting order set by ChangeRenderLayers.
+        // Undoes the sorting layer and order set by ChangeRenderLayers.
+        childSpriteRenderer.sortingLayerName = firstChildSortingLayerName;
         childSpriteRenderer.sortingOrder = firstChildSpriteRendererIndex;
     }
 

@@ -13,6 +13,7 @@ public class FierceGeneratorComponent : ObjectsWave
     private float fierceModeTime = 10.0f;
     private float fierceFrequency = 0.1f;
     private bool activateItem = true;
+    private bool finishing;
 
     private List<Vector3> locations = new List<Vector3>();
     private int locationIndex;
@@ -125,6 +126,12 @@ public class FierceGeneratorComponent : ObjectsWave
 
     IEnumerator BroadCastFinished()
     {
+        // Only the first request finishes the frenzy; a bomb hit during the wait adds nothing.
+        if (finishing)
+        {
+            yield break;
+        }
+        finishing = true;
         yield return new WaitForSeconds(0.1f);
         GlobalEventManager.Broadcast(GlobalEvent.FIERCE_MODE_DEACTIVATED);
         if (timeOutWhileGoing)

@@ -154,8 +154,8 @@ public class MeshGenerated : MonoBehaviour {
 		int stripCount = tristrip.Count;
 		if(endcap > 0)
 		{
-			Vector2 a = input[input.Count-1];
-			Vector2 b = input[input.Count-2];
+			Vector2 a = input[input.Count-2];
+			Vector2 b = input[input.Count-1];
 
 			perp.Set(b.x, b.y);
 			perp.x -= a.x;
@@ -189,8 +189,8 @@ public class MeshGenerated : MonoBehaviour {
 
 		if(endcap > 0)
 		{
-			Vector2 a = input[1];
-			Vector2 b = input[0];
+			Vector2 a = input[0];
+			Vector2 b = input[1];
 			perp.Set(a.x, a.y);
 			perp.x -= b.x;
 			perp.y -= b.y;
@@ -221,7 +221,9 @@ public class MeshGenerated : MonoBehaviour {
 		indices.Clear();
 		if (vs.Count < 2)
 		{
-			// Parks the collider far off-screen so a stroke that is too short cannot hit anything.
+			// Clears the old trail and parks the collider far off-screen so a stroke that is too
+			// short cannot hit anything.
+			mesh.Clear ();
 			OutOfBounds();
 			return;
 		}

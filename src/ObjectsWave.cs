@@ -218,8 +218,8 @@ public class ObjectsWave : MonoBehaviour {
 
 	IEnumerator Create()
 	{
-		// The loop ends while one name is still queued, so the last item is never launched by this
-		// coroutine.
+		// A launched name leaves the list a frame later, so this check still counts it and the last
+		// item is launched too.
 		while(itemsToCreateNames.Count - 1 > 0)
 		{
 			yield return new WaitForSeconds(ProgressManager.GetTimeBetweenItems());

@@ -41,6 +41,11 @@ public class ParticleSplash : MonoBehaviour {
 		}
 	}
 	
+	// The material copy made in Start goes with the splash.
+	void OnDestroy () {
+		Destroy(material);
+	}
+	
 	public void CreateSplash()
 	{
 		

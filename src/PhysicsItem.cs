@@ -40,10 +40,9 @@ public class PhysicsItem : MonoBehaviour {
         }
 
         if (gettingSmaller) {
-            // Uses fixedDeltaTime in LateUpdate, so the shrink rate goes with the physics step
-            // rather than the frame rate: at 0.02 s each frame takes 0.18, and a scale of 1 is
-            // gone in about 5 frames.
-            cashed.localScale = new Vector3(cashed.localScale.x - 9 * Time.fixedDeltaTime, cashed.localScale.y - 9 * Time.fixedDeltaTime, 1f);
+            // Shrinks by 9 a second whatever the frame rate, so a scale of 1 is gone in about
+            // 0.1 s.
+            cashed.localScale = new Vector3(cashed.localScale.x - 9 * Time.deltaTime, cashed.localScale.y - 9 * Time.deltaTime, 1f);
         }
 
 

@@ -212,6 +212,7 @@ public class ProgressManager : MonoBehaviour
 			timeToGenerateExtraLife = 10f;
 			timeToGenerateGold = 30f;
 			itemsToSliceToLevelUp = 10;
+			timeToGenerateSimplificationFactor = 1.3f;
 			timeToGenerateExtraTime = 12f;
 			numberOfCombosAchieved = 0;
 			totalItemsSliced = 0;

@@ -59,6 +59,13 @@ public class RandomSwordParticles : MonoBehaviour
 			// Alpha drops by 1 per second, so the burst lasts about one second. The parent, not
 			// this object, is recycled, so this must sit under a pooled parent.
 			if (currentAlpha <= 0) {
+				for (int i = 0; i < CreatedItems.Count; i ++) {
+					Destroy (CreatedItems [i]);
+				}
+				CreatedItems.Clear ();
+				spriteRenderers.Clear ();
+				Created = false;
+				currentAlpha = 1f;
 				gameObject.transform.parent.Recycle ();
 				return;
 			}

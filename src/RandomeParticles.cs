@@ -71,6 +71,13 @@ public class RandomeParticles : MonoBehaviour
 			// The burst lasts about one second. The parent is recycled, so this needs a pooled
 			// parent.
 			if (currentAlpha <= 0) {
+				for (int i = 0; i < CreatedItems.Count; i ++) {
+					Destroy (CreatedItems [i]);
+				}
+				CreatedItems.Clear ();
+				spriteRenderers.Clear ();
+				Created = false;
+				currentAlpha = 1f;
 				gameObject.transform.parent.Recycle ();
 				return;
 			}

@@ -48,11 +48,11 @@ public class UIManager : MonoBehaviour {
 		itemDisplayPanel = GameObject.FindGameObjectWithTag("PurchaseIndividualItem").transform;
 		confirmButton = GameObject.FindGameObjectWithTag("PurchaseButton").transform;
 
-		// Remembers the confirm button's anchored position so ShowPurchaseButton can put the
-		// cancel button back there after HidePurchaseButton moves it.
-		localPosition = confirmButton.GetComponent<RectTransform>().anchoredPosition;
-
 		cancelButton = GameObject.FindGameObjectWithTag("CancelPurchaseButton").transform;
+
+		// Remembers the cancel button's anchored position so ShowPurchaseButton can put it back
+		// there after HidePurchaseButton moves it.
+		localPosition = cancelButton.GetComponent<RectTransform>().anchoredPosition;
         youDontHaveEnoughPanel = GameObject.FindGameObjectWithTag("DontHaveEnoughGold").transform;
         youDontHaveEnoughButton = GameObject.FindGameObjectWithTag("CloseDontHave").transform;
 
@@ -150,7 +150,7 @@ public class UIManager : MonoBehaviour {
 		// ShowPurchaseButton restores it from the saved position.
 		cancelButton.GetComponent<RectTransform>().localPosition = new Vector2(0, -240);
 
-		cancelButton.gameObject.SetActive(false);
+		cancelButton.gameObject.SetActive(true);
 	}
 
 	void ShowPurchaseButton(){

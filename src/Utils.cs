@@ -14,8 +14,10 @@ public class Utils : MonoBehaviour
 	{
 
 		// Android only: the current activity must define shareText(msg, link).
-		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-		jo.Call("shareText", msg, link);
+		using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+		{
+			jo.Call("shareText", msg, link);
+		}
 	}
 }

@@ -88,6 +88,7 @@ public class input : MonoBehaviour
 			if (inputPoints.Count > 0)
 			{
 				inputPoints.RemoveAt (0);
+				resolve ();
 			}
 		} 
 		else
@@ -100,6 +101,7 @@ public class input : MonoBehaviour
 	public void ClearInputValues()
 	{
 		inputPoints.Clear ();
+		resolve ();
 	}
 
 	void BombVanished(BombScript script)

@@ -70,6 +70,9 @@ public class LibraryTests
         trail.GenerateAndUpdate(new List<Vector2> { new Vector2(0, 0), new Vector2(1, 0), new Vector2(2, 0), new Vector2(3, 0), new Vector2(4, 0) });
         Assert.Equal(14, mesh.vertices.Length);                       // 8 on one side, 6 back
         Assert.Equal(new Vector3(-8.5f, 0, 0), mesh.vertices[0]);     // the end cap ahead of the stroke
+        Assert.Equal(new Vector3(12.5f, 0, 0), mesh.vertices[7]);     // and past its tip, on both sides
+        Assert.Equal(mesh.vertices[7], mesh.vertices[8]);
+        Assert.Equal(mesh.vertices[0], mesh.vertices[13]);
         Assert.Equal(36, mesh.triangles.Length);                      // a strip of 14 gives 12 triangles
         Assert.All(mesh.triangles, t => Assert.InRange(t, 0, 13));
         Assert.Equal(new[] { new Vector2(2, 0), new Vector2(1, 0) }, edge.points);

@@ -123,12 +123,14 @@ public class PlayTests
         var thrown = new List<CandyObject>();
         int waves = 0, bombWave = 0, markers = 0;
         GlobalEventManager.AddListener<CandyObject>(GlobalEvent.CANDY_GENERATED, c => thrown.Add(c));
-        GlobalEventManager.AddListener<ObjectsWave>(GlobalEvent.WAVE_FINISHED, w => waves++);
+        int firstWave = 0;
+        GlobalEventManager.AddListener<ObjectsWave>(GlobalEvent.WAVE_FINISHED, w => { if (waves++ == 0) firstWave = thrown.Count; });
         GlobalEventManager.AddListener<BombScript>(GlobalEvent.BOMB_GENERATED, b => { if (bombWave == 0) bombWave = waves + 1; });
         GlobalEventManager.AddListener<CandyObject, bool>(GlobalEvent.CANDY_FELL, (c, p) => markers += Markers());
 
         PlayUntil(() => bombWave > 0 && thrown.Count > new HashSet<CandyObject>(thrown).Count, c => false);
 
+        Assert.Equal(2, firstWave);      // the first wave throws both of its items
         Assert.Equal(5, bombWave);
         Assert.Contains(thrown, c => c.name == GameConstants.BOMBSTRING);
         Assert.Equal(0, markers);        // a missed candy in the timed round makes no fault marker
@@ -152,6 +154,12 @@ public class PlayTests
         Assert.StartsWith("S", splash.name);
         RandomeParticles sparks = Object.FindObjectOfType<RandomeParticles>();
         Assert.NotNull(sparks);
+        Assert.Equal(30, sparks.transform.childCount);
+        // After a second the burst is gone, its pieces with it; a later slice shows it again, whole.
+        Player.Wait(1.2f);
+        Assert.False(sparks.gameObject.activeInHierarchy);
+        Assert.Equal(0, sparks.transform.childCount);
+        PlayUntil(() => sparks.gameObject.activeInHierarchy, IsCandy);
         Assert.Equal(30, sparks.transform.childCount);
         Assert.True(AudioSource.ClipsPlayed > clips);
         Assert.StartsWith("slice_", AudioSource.LastClipAtPoint.name);
@@ -394,6 +402,12 @@ public class PlayTests
         PlayUntil(() => levels.Count == 10, IsCandy);
 
         Assert.Equal(new[] { 2, 2, 2, 2, 2, 2, 2, 2, 2, 3 }, levels);
+        // A new round throws at the first pace again.
+        var pace = typeof(ProgressManager).GetField("timeToGenerateSimplificationFactor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+        Assert.Equal(1.2f, (float)pace.GetValue(null), 4);
+        Player.Tap("RestartCurrentLevel");
+        Player.Wait(0.1f);
+        Assert.Equal(1.3f, (float)pace.GetValue(null));
         Assert.Empty(Host.Errors);
     }
 }

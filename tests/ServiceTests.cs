@@ -65,9 +65,11 @@ public class ServiceTests
         PlayerPrefs.SetInt(GameConstants.HIGH_SCORE1_STRING, 2);
         new GameObject("Timed").AddComponent<GameScore>();
         GlobalEventManager.Broadcast(GlobalEvent.LEVEL_STARTED, 1);
-        GlobalEventManager.Broadcast(GlobalEvent.SCORE_CHANGED, 6);
+        GlobalEventManager.Broadcast(GlobalEvent.SCORE_CHANGED, 1);
+        Assert.Equal(2, PlayerPrefs.GetInt(GameConstants.HIGH_SCORE1_STRING));
+        GlobalEventManager.Broadcast(GlobalEvent.SCORE_CHANGED, 5);
         GlobalEventManager.Broadcast(GlobalEvent.QUERY_RESULT_INFO);
-        Assert.Equal(new[] { (0, 2), (6, 6) }, sent);
+        Assert.Equal(new[] { (0, 2), (1, 2), (6, 6) }, sent);
         Assert.Equal(new ArrayList { 6, 6 }, arrived);
         Assert.Equal(6, PlayerPrefs.GetInt(GameConstants.HIGH_SCORE1_STRING));
         Assert.Equal(7, PlayerPrefs.GetInt(GameConstants.HIGH_SCORE_STRING));

@@ -168,6 +168,8 @@ public class StoreTests
         Assert.NotNull(purchase);
         Text price = purchase.transform.FindChild("Container/ItemPriceText").GetComponent<Text>();
         Assert.Equal("This item will cost you 100 gold", price.text);
+        RectTransform cancel = GameObject.FindGameObjectWithTag("CancelPurchaseButton").GetComponent<RectTransform>();
+        Assert.Equal(new Vector2(-150, -240), cancel.anchoredPosition);     // its own place, beside the confirm button
 
         Player.Tap("ConfirmPurchaseItem");
         Player.Wait(1f);
@@ -179,6 +181,8 @@ public class StoreTests
         Assert.True(Setup.CheckUnlocked(bought[0].item));
         Assert.Equal(0, PlayerManager.goldNumberStatic);
         Assert.Equal("You will find your item in the store", price.text);
+        Assert.True(cancel.gameObject.activeInHierarchy);                    // the window can still be closed
+        Assert.Null(GameObject.FindGameObjectWithTag("PurchaseButton"));
 
         // Out of gold now: a locked background shows the not-enough-gold panel instead.
         Player.Tap("CloseIndividualPurchaseWindow");

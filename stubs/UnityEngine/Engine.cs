@@ -303,10 +303,11 @@ namespace UnityEngine
     }
 
     /// <summary>Stand-in for the Android bridge: a call is written as one line to standard output.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         protected readonly string className;
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+        public void Dispose() { }
         public void Call(string methodName, params object[] args)
         {
             Console.WriteLine("Android " + className + "." + methodName + "(" + string.Join(", ", args) + ")");
