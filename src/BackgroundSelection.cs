@@ -13,7 +13,7 @@ public class BackgroundSelection : MonoBehaviour {
 	private void Awake () {
 		// Listeners are removed in OnDestroy; both must stay paired or the event manager keeps
 		// calling a destroyed tile.
-		GlobalEventManager.AddListener<int> (GlobalEvent.BACKGROUND_SELECTION_CHANGED_TOOKEFFECT, swordSelectionChanged);
+		GlobalEventManager.AddListener<int> (GlobalEvent.BACKGROUND_SELECTION_CHANGED_TOOKEFFECT, backgroundSelectionChanged);
 		GlobalEventManager.AddListener (GlobalEvent.CLOSE_INDIVIDUAL_PURCHASE_WINDOW, UpdateImage);
 		bool backUnlocked = Setup.CheckUnlockedBackground (backgroundIndex);
 		CurrentImage = this.transform.FindChild ("CurrentImage");
@@ -39,12 +39,12 @@ public class BackgroundSelection : MonoBehaviour {
 	private void UpdateImage(){
 		// PlayerPrefs returns 0 when the key is absent, so background 0 counts as selected until a
 		// choice is saved.
-		int selectedSwordIndex = PlayerPrefs.GetInt("BACKGROUND_SELECTION");
-		bool bladUnlocked = Setup.CheckUnlockedBackground(backgroundIndex);
+		int selectedBackgroundIndex = PlayerPrefs.GetInt("BACKGROUND_SELECTION");
+		bool backgroundUnlocked = Setup.CheckUnlockedBackground(backgroundIndex);
 		Image borderImage = borderTransform.GetComponent<Image> ();
 		// A locked tile returns early and never shows the current marker even if its index matches
 		// the saved selection.
-		if (bladUnlocked) {
+		if (backgroundUnlocked) {
 			unknownImageTransform.gameObject.SetActive (false);
 			GoldImage.gameObject.SetActive (false);
 		} else {
@@ -53,7 +53,7 @@ public class BackgroundSelection : MonoBehaviour {
 			unknownImageTransform.gameObject.SetActive (true);
 			return;
 		}
-		if (backgroundIndex == selectedSwordIndex) {
+		if (backgroundIndex == selectedBackgroundIndex) {
 			GoldImage.gameObject.SetActive (false);
 			CurrentImage.gameObject.SetActive (true);
 		}
@@ -62,9 +62,9 @@ public class BackgroundSelection : MonoBehaviour {
 	/// Runs after the new selection is stored, reading it back from PlayerPrefs rather than using
 	/// the event argument.
 	/// </summary>
-	private void swordSelectionChanged(int selectionValue){// when selection finishes show the background image changed
-		int selectedSwordIndex = PlayerPrefs.GetInt("BACKGROUND_SELECTION");
-		if (backgroundIndex == selectedSwordIndex) {
+	private void backgroundSelectionChanged(int selectionValue){// when selection finishes show the background image changed
+		int selectedBackgroundIndex = PlayerPrefs.GetInt("BACKGROUND_SELECTION");
+		if (backgroundIndex == selectedBackgroundIndex) {
 			GoldImage.gameObject.SetActive (false);
 			CurrentImage.gameObject.SetActive (true);
 		} else {
@@ -72,7 +72,7 @@ public class BackgroundSelection : MonoBehaviour {
 		}
 	}
 	private void OnDestroy(){
-		GlobalEventManager.RemoveListener<int> (GlobalEvent.BACKGROUND_SELECTION_CHANGED_TOOKEFFECT, swordSelectionChanged);
+		GlobalEventManager.RemoveListener<int> (GlobalEvent.BACKGROUND_SELECTION_CHANGED_TOOKEFFECT, backgroundSelectionChanged);
 		GlobalEventManager.RemoveListener (GlobalEvent.CLOSE_INDIVIDUAL_PURCHASE_WINDOW, UpdateImage);
 	}
 }

@@ -47,8 +47,8 @@ public class BombScript : CandyObject
     {
         // Only the alpha changes, so the bomb keeps its tint and Reset can restore full opacity.
         isGhostBomb = true;
-        var sprire = GetComponent<SpriteRenderer>();
-        sprire.color = new Color(sprire.color.r, sprire.color.g, sprire.color.b, 0.5f);
+        var spriteRenderer = GetComponent<SpriteRenderer>();
+        spriteRenderer.color = new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 0.5f);
     }
 
     public override void ExtraAwake()
@@ -61,8 +61,8 @@ public class BombScript : CandyObject
         // Pooled bombs come back through Reset, so the ghost state must be cleared here or a
         // reused bomb stays harmless.
         isGhostBomb = false;
-        var sprire = GetComponent<SpriteRenderer>();
-        sprire.color = new Color(sprire.color.r, sprire.color.g, sprire.color.b, 1f);
+        var spriteRenderer = GetComponent<SpriteRenderer>();
+        spriteRenderer.color = new Color(spriteRenderer.color.r, spriteRenderer.color.g, spriteRenderer.color.b, 1f);
     }
 
     override public void HandleCandyCollision2D(Collision2D collision)

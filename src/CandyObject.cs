@@ -182,9 +182,9 @@ public class CandyObject : MonoBehaviour
         // The candy is removed once it is 0.4 screen heights below the bottom edge and not rising,
         // so candies launched from below are not removed on the way up. Only unsliced candies
         // report CANDY_FELL.
-        Vector3 vector = Camera.main.WorldToViewportPoint(transform.position);
-        float y = GetComponent<Rigidbody2D>().velocity.y;
-        if (vector.y <= -0.4f && y <= 0f)
+        Vector3 viewportPosition = Camera.main.WorldToViewportPoint(transform.position);
+        float velocityY = GetComponent<Rigidbody2D>().velocity.y;
+        if (viewportPosition.y <= -0.4f && velocityY <= 0f)
         {
             if (!hit)
             {
@@ -245,9 +245,9 @@ public class CandyObject : MonoBehaviour
         GlobalEventManager.Broadcast(GlobalEvent.CANDY_SLICED, this, generatedAtPowerUp);
         // Random.Range(1, 3) gives 1 or 2, so the key is the object name plus "_1" or "_2". It
         // must match a key in spalashPrefabs.
-        string str = name + "_" + Random.Range(1, 3);
-        GameObject gameObject = CandyGenerator.spalashPrefabs[str].Spawn(base.transform.position);
-        gameObject.GetComponent<FadeOut>().startProcess();
+        string splashName = name + "_" + Random.Range(1, 3);
+        GameObject splash = CandyGenerator.spalashPrefabs[splashName].Spawn(transform.position);
+        splash.GetComponent<FadeOut>().startProcess();
         if (powerUpType == GameConstants.POWERUPS_ENUM.fierce)
         {
             GlobalEventManager.Broadcast(GlobalEvent.REQUEST_ACTIVATE_FIERCE_MODE);
@@ -313,15 +313,15 @@ public class CandyObject : MonoBehaviour
         firstChild.gameObject.SetActive(true);
         secondChild.gameObject.SetActive(true);
         // Shows one of the two effects, chosen by a 0 or a 1, for 0.05 s.
-        int num = Random.Range(0, 2);
-        if (num == 0)
+        int effectIndex = Random.Range(0, 2);
+        if (effectIndex == 0)
         {
             if (sliceEffect != null)
             {
                 sliceEffect.gameObject.SetActive(true);
             }
         }
-        else if (num == 1 && sliceEffect2 != null)
+        else if (effectIndex == 1 && sliceEffect2 != null)
         {
             sliceEffect2.gameObject.SetActive(true);
         }

@@ -34,7 +34,7 @@ public class GoldMover : MonoBehaviour
 		float halfCanvasWidth = Screen.width * 0.5f;
 		float halfCanvasHeight = Screen.height * 0.5f;
 		screenPos = RectTransformUtility.WorldToScreenPoint (Camera.main, positionItem);
-		Vector2 canvasPto = Camera.main.WorldToViewportPoint (positionItem);
+		Vector2 viewportPoint = Camera.main.WorldToViewportPoint (positionItem);
 	}
 
 	// Update is called once per frame

@@ -24,8 +24,8 @@ public class HorseScript : CandyObject
         parentItem = transform.parent;
         // The joint is found by tag, so the scene must hold exactly one object tagged
         // BreakableJoin.
-        GameObject a = GameObject.FindGameObjectWithTag("BreakableJoin");
-        jointToBreak = a.GetComponent<HingeJoint2D>();
+        GameObject breakableJoint = GameObject.FindGameObjectWithTag("BreakableJoin");
+        jointToBreak = breakableJoint.GetComponent<HingeJoint2D>();
         timeToWaitForStart = 0;
 
         var t = transform.parent;

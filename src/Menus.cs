@@ -651,11 +651,11 @@ public class Menus : MonoBehaviour
     /// <summary>
     /// Only value reaches the label. The appended high score is cleared again before it is used.
     /// </summary>
-    private void UpdateScoreResult(int value, int hiehScore)
+    private void UpdateScoreResult(int value, int highScore)
     {
         stringBuilder.Length = 0; 
 
-        stringBuilder.Append(hiehScore);
+        stringBuilder.Append(highScore);
 
         stringBuilder.Length = 0; 
 

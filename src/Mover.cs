@@ -20,19 +20,19 @@ public class Mover : MonoBehaviour {
     bool recording = true;
 
     void Awake() {
-        GlobalEventManager.AddListener(GlobalEvent.SWORD_CHOOSEN, ResetMovememtn);
+        GlobalEventManager.AddListener(GlobalEvent.SWORD_CHOOSEN, ResetMovement);
     }
 
     void OnDestroy() {
-        GlobalEventManager.RemoveListener(GlobalEvent.SWORD_CHOOSEN, ResetMovememtn);
+        GlobalEventManager.RemoveListener(GlobalEvent.SWORD_CHOOSEN, ResetMovement);
     }
 
-    void ResetMovememtn() {
+    void ResetMovement() {
         recording = true;
-        StartCoroutine(StartMovemement());
+        StartCoroutine(StartMovement());
     }
 
-    IEnumerator StartMovemement() {
+    IEnumerator StartMovement() {
 
         Vector3 pointA = transform.position;
 

@@ -27,10 +27,10 @@ public class PointInCanvas : MonoBehaviour {
 		float halfCanvasWidth = Screen.width * 0.5f;
 		float halfCanvasHeight = Screen.height * 0.5f;
 		screenPos = RectTransformUtility.WorldToScreenPoint (Camera.main, positionItem);
-		Vector2 canvasPto = Camera.main.WorldToViewportPoint (positionItem);
+		Vector2 viewportPoint = Camera.main.WorldToViewportPoint (positionItem);
 		// Viewport (0.5, 0.5) maps to anchored (0, 0), which matches the canvas centre only when
 		// anchors are centred.
-		ButtonRect.anchoredPosition = new Vector2((canvasPto.x - 0.5f) *  CanvasRect.sizeDelta.x, (canvasPto.y - 0.5f) * CanvasRect.sizeDelta.y);
+		ButtonRect.anchoredPosition = new Vector2((viewportPoint.x - 0.5f) *  CanvasRect.sizeDelta.x, (viewportPoint.y - 0.5f) * CanvasRect.sizeDelta.y);
 	}
 
 	// Update is called once per frame

@@ -634,8 +634,8 @@ public class Setup : MonoBehaviour
     /// Generates particles going up after the items or candy is sliced
     /// </summary>
     /// <param name="candyObject">The actuall candy</param>
-    /// <param name="somehting">Just a bool that i do not know what it represents anymore.</param>
-    void GenerateParticle(CandyObject candyObject, bool somehting)
+    /// <param name="generatedAtPowerUp">Whether a power-up made the candy, as CANDY_SLICED sends it</param>
+    void GenerateParticle(CandyObject candyObject, bool generatedAtPowerUp)
     {
         // Candy made by a power-up does not spawn particles here.
         if (candyObject.generatedAtPowerUp)
@@ -764,7 +764,7 @@ public class Setup : MonoBehaviour
     void CreateOrgParticles(CandyObject candyObject)
     {
         // get the particle to play
-        GameObject particle = GetCandyRandomeName(candyObject);
+        GameObject particle = GetCandyParticle(candyObject);
 
         GameObject gameObject = particle.Spawn(this.transform.position);
         gameObject.name = this.name;
@@ -805,27 +805,27 @@ public class Setup : MonoBehaviour
     }
 
     /// <summary>
-    /// Gets random candy name
+    /// Gets a random particle prefab for the candy
     /// </summary>
-    /// <param name="objectName"></param>
+    /// <param name="candyObject"></param>
     /// <returns></returns>
-	public static GameObject GetCandyRandomeName(CandyObject objectName)
+	public static GameObject GetCandyParticle(CandyObject candyObject)
     {
-        string realName = objectName.name;
+        string realName = candyObject.name;
         // The candy type comes from the last two characters of the object name, e.g. "Candy12"
         // gives 12. If they do not parse, as in "Candy7" where "y7" fails, only the last character
         // is used and 7 is returned. If that also fails, the exception leaves this method.
-        string someValue = realName.Substring(realName.Length - 2, 2);
+        string numberText = realName.Substring(realName.Length - 2, 2);
         GameObject particlePrefab = null;
         int value = 1;
         try
         {
-            value = int.Parse(someValue);
+            value = int.Parse(numberText);
         }
         catch (Exception e)
         {
-            someValue = realName.Substring(realName.Length - 1, 1);
-            value = int.Parse(someValue);
+            numberText = realName.Substring(realName.Length - 1, 1);
+            value = int.Parse(numberText);
         }
         // Values outside 1 to 20 return null, so callers that Spawn the result need a name ending
         // in 1 to 20.
@@ -901,26 +901,26 @@ public class Setup : MonoBehaviour
     }
 
     /// <summary>
-    /// Gets random candy name
+    /// Gets the general particle prefab for the candy
     /// </summary>
-    /// <param name="objectName"></param>
+    /// <param name="candyObject"></param>
     /// <returns></returns>
-    public static GameObject GetRandomNewParticle(CandyObject objectName)
+    public static GameObject GetRandomNewParticle(CandyObject candyObject)
     {
-        string realName = objectName.name;
-        // This uses the same name-suffix rule as GetCandyRandomeName: the last two characters, or
+        string realName = candyObject.name;
+        // This uses the same name-suffix rule as GetCandyParticle: the last two characters, or
         // else the last one. A name ending in "12" maps to generalParticles[2].
-        string someValue = realName.Substring(realName.Length - 2, 2);
+        string numberText = realName.Substring(realName.Length - 2, 2);
         GameObject particlePrefab = null;
         int value = 1;
         try
         {
-            value = int.Parse(someValue);
+            value = int.Parse(numberText);
         }
         catch (Exception e)
         {
-            someValue = realName.Substring(realName.Length - 1, 1);
-            value = int.Parse(someValue);
+            numberText = realName.Substring(realName.Length - 1, 1);
+            value = int.Parse(numberText);
         }
 
         // Only indices 0 to 6 of the 8 loaded general particles are used here, and values outside

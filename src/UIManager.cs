@@ -32,7 +32,7 @@ public class UIManager : MonoBehaviour {
 	Transform SoundOnImageTransform;
 	Transform SoundOffImageTransform;
 
-	Transform CreditdsDialogTransform;
+	Transform CreditsDialogTransform;
 
 	Text yourGoldValueLabel;
 
@@ -68,8 +68,8 @@ public class UIManager : MonoBehaviour {
 
 		CloseWatchVideoDialogTransform = GameObject.FindGameObjectWithTag("CloseWatchVideoDialog").transform;
 
-		CreditdsDialogTransform = GameObject.FindGameObjectWithTag("CreditsDialog").transform;
-        CreditdsDialogTransform.gameObject.SetActive(false);
+		CreditsDialogTransform = GameObject.FindGameObjectWithTag("CreditsDialog").transform;
+        CreditsDialogTransform.gameObject.SetActive(false);
 
 		videoAddTransform = GameObject.FindGameObjectWithTag("PlayVideoButton").transform;
 		videoAddTransform.gameObject.SetActive(false);
@@ -180,7 +180,7 @@ public class UIManager : MonoBehaviour {
         goldRushText.text = value + string.Empty;
     }
     
-	System.Collections.IEnumerator tryss(){
+	System.Collections.IEnumerator CloseChooserPanelAtEndOfFrame(){
 
 		yield return new WaitForEndOfFrame();
 
@@ -269,7 +269,7 @@ public class UIManager : MonoBehaviour {
 		WatchVideoDialogTransform.gameObject.SetActive(false);
 		CloseWatchVideoDialogTransform.gameObject.SetActive(false);
 
-		CreditdsDialogTransform.gameObject.SetActive(false);
+		CreditsDialogTransform.gameObject.SetActive(false);
 	}
 
 
@@ -307,12 +307,12 @@ public class UIManager : MonoBehaviour {
 
 	void ShowCreditsDialog() {
 
-		CreditdsDialogTransform.gameObject.SetActive(true);
+		CreditsDialogTransform.gameObject.SetActive(true);
 	}
 
 	void CloseCreditsDialog() {
 
-        CreditdsDialogTransform.gameObject.SetActive(false);
+        CreditsDialogTransform.gameObject.SetActive(false);
 	}
 
     /// <summary>

@@ -3,5 +3,5 @@ using UnityEngine;
 /// <summary>
 /// An empty component; attaching it has no effect.
 /// </summary>
-public class PostRenderrrrr : MonoBehaviour {
+public class PostRender : MonoBehaviour {
 }
