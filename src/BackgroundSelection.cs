@@ -15,7 +15,6 @@ public class BackgroundSelection : MonoBehaviour {
 		// calling a destroyed tile.
 		GlobalEventManager.AddListener<int> (GlobalEvent.BACKGROUND_SELECTION_CHANGED_TOOKEFFECT, backgroundSelectionChanged);
 		GlobalEventManager.AddListener (GlobalEvent.CLOSE_INDIVIDUAL_PURCHASE_WINDOW, UpdateImage);
-		bool backUnlocked = Setup.CheckUnlockedBackground (backgroundIndex);
 		CurrentImage = this.transform.FindChild ("CurrentImage");
 		GoldImage = this.transform.FindChild ("GoldImage");
 		unknownImageTransform = this.transform.FindChild ("Unknown");

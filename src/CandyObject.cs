@@ -171,7 +171,7 @@ public class CandyObject : MonoBehaviour
                     else
                     {
                         AddRandomForceUp(firstChild, xForceValue);
-                        AddRandomForceUp(secondChild, 0f - xForceValue);
+                        AddRandomForceUp(secondChild, -xForceValue);
                     }
                 }
 

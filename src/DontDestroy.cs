@@ -5,6 +5,6 @@ public class DontDestroy : MonoBehaviour
     private void Start()
     {
         // Keeps this object alive across scene loads; this works only for a root object.
-        Object.DontDestroyOnLoad(gameObject);
+        DontDestroyOnLoad(gameObject);
     }
 }

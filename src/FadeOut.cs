@@ -43,9 +43,8 @@ public class FadeOut : MonoBehaviour
         }
 
         Color color = spriteRenderer.color;
-        float a = color.a;
         // Alpha drops by a quarter per second, so going from 1 to below 0 takes about 4 s.
-        if (a >= 0f)
+        if (color.a >= 0f)
         {
             color.a -= Time.deltaTime / 4f;
             spriteRenderer.color = color;

@@ -12,18 +12,16 @@ public class FaltScript : MonoBehaviour
 
     private void Awake()
     {
-        m_CashedTransform = base.transform;
+        m_CashedTransform = transform;
     }
 
     private void ShakeTransform()
     {
         // Both offsets take x from separate random samples, so each lies in [-0.05, 0.05]; z is
         // forced to 0.
-        float x = Random.insideUnitSphere.x / 20f;
-        float y = Random.insideUnitSphere.x / 20f;
-        float x2 = base.transform.position.x;
-        float y2 = base.transform.position.y;
-        base.transform.position = new Vector3(x2 + x, y2 + y, 0f);
+        float offsetX = Random.insideUnitSphere.x / 20f;
+        float offsetY = Random.insideUnitSphere.x / 20f;
+        transform.position = new Vector3(transform.position.x + offsetX, transform.position.y + offsetY, 0f);
     }
 
     private void Update()
@@ -44,7 +42,7 @@ public class FaltScript : MonoBehaviour
         // The greater-than test allows 51 shakes. The object is destroyed, not recycled.
         if (shakesAlreadyDone > maxShakesNumber)
         {
-            Object.Destroy(base.gameObject);
+            Destroy(gameObject);
         }
     }
 }

@@ -28,13 +28,11 @@ public class HorseScript : CandyObject
         jointToBreak = breakableJoint.GetComponent<HingeJoint2D>();
         timeToWaitForStart = 0;
 
-        var t = transform.parent;
-
         // The parent must have at least nine children; all nine are destroyed when the piñata
         // breaks.
         for (var i = 0; i < 9; ++i)
         {
-            childToRemoveWhenDestroyed.Add(t.GetChild(i).gameObject);
+            childToRemoveWhenDestroyed.Add(parentItem.GetChild(i).gameObject);
         }
         GlobalEventManager.AddListener(GlobalEvent.GAME_LOST, GameLost);
         // Unless it breaks earlier, the piñata is dropped four seconds after it appears.

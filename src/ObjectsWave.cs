@@ -361,7 +361,7 @@ public class ObjectsWave : MonoBehaviour {
 			y = Mathf.Sqrt( 2f * gravityValue * (Setup.GetScreenFinalHeight() - (Setup.GetScreenFinalHeight() / heightDivisor)));
 			//Any object needs a estimated destination x,y. By taking  both velocities and using them as variables in two cuadratic formulas, we achieve a estimated number of seconds the object will take to reach its destination
 			float t = 2*y/gravityValue;
-			x = ((float)(extraDistance)/(t));		
+			x = extraDistance / t;		
 			break;
 			
 		case GameConstants.CREATION_LOCATION_ENUM.TOP:

@@ -223,9 +223,8 @@ public class PlayerManager : MonoBehaviour {
 	public void IncreamentNumberOfGold(int value) {
 		// The per-level tally counts only gold from this method; video rewards and purchases leave
 		// it unchanged.
-		int num = goldsNumber + value;
         goldsCollectedPerLevel += value;
-		SaveNumberOfGolds(num);
+		SaveNumberOfGolds(goldsNumber + value);
 	}
 	
 	
@@ -235,8 +234,7 @@ public class PlayerManager : MonoBehaviour {
 	
 	
 	private void VideoWatched() {
-		int num = goldsNumber + 10;
-		SaveNumberOfGolds(num);
+		SaveNumberOfGolds(goldsNumber + 10);
 		GlobalEventManager.Broadcast(GlobalEvent.GENERATE_COINS);
 	}
 	
@@ -244,8 +242,7 @@ public class PlayerManager : MonoBehaviour {
 			// A purchase the player cannot afford is ignored without any notice to the caller.
 			if((goldsNumber - valueInGolds) >= 0) {
 				// we have enough money
-				int num = goldsNumber - valueInGolds;
-				SaveNumberOfGolds(num);
+				SaveNumberOfGolds(goldsNumber - valueInGolds);
 			}
 	}
 	

@@ -15,7 +15,6 @@ public class SwordSelectionScript : MonoBehaviour {
 	private void Awake () {
 		GlobalEventManager.AddListener<int> (GlobalEvent.SWORD_SELECTION_CHANGED_TOOKEFFECT, swordSelectionChanged);
 		GlobalEventManager.AddListener (GlobalEvent.CLOSE_INDIVIDUAL_PURCHASE_WINDOW, UpdateImage);
-		bool swordUnlocked = Setup.CheckUnlocked (swordIndex);
 		CurrentImage = this.transform.FindChild ("CurrentImage");
 		GoldImage = this.transform.FindChild ("GoldImage");
 		unknownImageTransform = this.transform.FindChild ("Unknown");
