@@ -9,7 +9,7 @@ public class BackgroundSelection : MonoBehaviour {
 	public int backgroundIndex;
 	Transform CurrentImage, GoldImage,unknownImageTransform ,borderTransform;
 	Text itemCostText ,labelNameText;
-	int itemCostToUnlock=100;
+	int itemCostToUnlock=GameConstants.ITEM_PRICE_VALUE;
 	private void Awake () {
 		// Listeners are removed in OnDestroy; both must stay paired or the event manager keeps
 		// calling a destroyed tile.

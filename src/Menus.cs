@@ -489,7 +489,7 @@ public class Menus : MonoBehaviour
             // The free gold offer applies only on the first play while gold is under 100. The
             // prize offer below needs FIRST_TIME to be false, so these two offers never both start
             // from this method.
-            if(PlayerManager.FIRST_TIME && PlayerManager.goldNumberStatic < 100)
+            if(PlayerManager.FIRST_TIME && PlayerManager.goldNumberStatic < GameConstants.ITEM_PRICE_VALUE)
             {
                 collectionOperation = 1;
 
@@ -517,7 +517,7 @@ public class Menus : MonoBehaviour
     /// </summary>
     private void coinsGenerated()
     {
-        if (PlayerManager.goldNumberStatic >= 100)
+        if (PlayerManager.goldNumberStatic >= GameConstants.ITEM_PRICE_VALUE)
         {
             collectFirstGold();
         }   

@@ -120,7 +120,7 @@ public class PlayerManager : MonoBehaviour {
 	/// SaveNumberOfGolds.
 	/// </summary>
 	public static bool UserHaveEnoughMoneyForGifts() {
-		return goldNumberStatic >= 100;
+		return goldNumberStatic >= GameConstants.ITEM_PRICE_VALUE;
 	}
 	
 	private void SendResultInformation() {
@@ -249,9 +249,9 @@ public class PlayerManager : MonoBehaviour {
 	private void CollectFirstGold() {
 		// Tops the balance up to 100, enough for UserHaveEnoughMoneyForGifts; a balance already at
 		// 100 or more is left as it is.
-		int extra = 100 - goldsNumber;
+		int extra = GameConstants.ITEM_PRICE_VALUE - goldsNumber;
 		if(extra > 0) {
-			SaveNumberOfGolds(100);
+			SaveNumberOfGolds(GameConstants.ITEM_PRICE_VALUE);
 		}
 		GlobalEventManager.Broadcast (GlobalEvent.NOTIFY_ENOUGH_GOLD_TO_UNLOCK_NEW_ITEM);
 	}
@@ -267,7 +267,7 @@ public class PlayerManager : MonoBehaviour {
 		
 		// The first time the balance reaches 100, FIRST_TIME is stored for good, e.g. 95 + 10 =
 		// 105 sets it.
-		if(FIRST_TIME && goldsNumber >= 100) {
+		if(FIRST_TIME && goldsNumber >= GameConstants.ITEM_PRICE_VALUE) {
 			PlayerPrefs.SetString("FIRST_TIME","FIRST_TIME");
 			FIRST_TIME = false;
 		}

@@ -11,7 +11,7 @@ public class SwordSelectionScript : MonoBehaviour {
 	Text itemCostText;
 	Transform unknownImageTransform;
 	Text labelNameText;
-	int itemCostToUnlock=100;
+	int itemCostToUnlock=GameConstants.ITEM_PRICE_VALUE;
 	private void Awake () {
 		GlobalEventManager.AddListener<int> (GlobalEvent.SWORD_SELECTION_CHANGED_TOOKEFFECT, swordSelectionChanged);
 		GlobalEventManager.AddListener (GlobalEvent.CLOSE_INDIVIDUAL_PURCHASE_WINDOW, UpdateImage);
