@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
 using Xunit;
 
-/// <summary>Jobs 27-31 of design.md (the library parts), then the store rules that gifts and purchases rest on.</summary>
+/// <summary>The library parts, then the store rules that gifts and purchases rest on.</summary>
 public class LibraryTests
 {
     static void MainCamera()
@@ -19,7 +19,7 @@ public class LibraryTests
     static Vector3 World(float x, float y) { return Camera.main.ScreenToWorldPoint(new Vector3(x, y, 0)); }
 
     [Fact]
-    public void Job27_InputKeepsTenPointsAndChaikinSimplifiesAndSmooths()
+    public void InputKeepsTenPointsAndChaikinSimplifiesAndSmooths()
     {
         Game.Reset();
         MainCamera();
@@ -58,7 +58,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void Job28_MeshGeneratedBuildsTheStripAndColliderAndParksShortStrokes()
+    public void MeshGeneratedBuildsTheStripAndColliderAndParksShortStrokes()
     {
         Game.Reset();
         MeshGenerated trail = new GameObject("Sword").AddComponent<MeshGenerated>();
@@ -85,7 +85,7 @@ public class LibraryTests
     static float SignedArea(Vector2 a, Vector2 b, Vector2 c) { return ((b.x - a.x) * (c.y - a.y) - (b.y - a.y) * (c.x - a.x)) / 2f; }
 
     [Fact]
-    public void Job29_TriangulatorCutsAConcavePolygonOfEitherWinding()
+    public void TriangulatorCutsAConcavePolygonOfEitherWinding()
     {
         Game.Reset();
         var lShape = new[] { new Vector2(0, 0), new Vector2(2, 0), new Vector2(2, 1), new Vector2(1, 1), new Vector2(1, 2), new Vector2(0, 2) };
@@ -108,7 +108,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void Job30_BoundTooltipStartsHiddenShowsAtOffsetAndHides()
+    public void BoundTooltipStartsHiddenShowsAtOffsetAndHides()
     {
         Game.Reset();
         var go = new GameObject("Tooltip");
@@ -127,7 +127,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void Job31_ScenePiecesPinDriftWrapSpinAndFollowThePointer()
+    public void ScenePiecesPinDriftWrapSpinAndFollowThePointer()
     {
         Game.Reset();
         MainCamera();
@@ -174,7 +174,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void Rule_OnlyLockedItemsFillTheGiftListsInStepWithTheirIndices()
+    public void OnlyLockedItemsFillTheGiftListsInStepWithTheirIndices()
     {
         Game.Reset();
         Thumbs();
@@ -194,7 +194,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void Rule_GiftsNeedMoreThanOneHundredGoldAndSomethingLocked()
+    public void GiftsNeedMoreThanOneHundredGoldAndSomethingLocked()
     {
         Game.Reset();
         Thumbs();
@@ -209,7 +209,7 @@ public class LibraryTests
     }
 
     [Fact]
-    public void Rule_PurchaseIsRefusedAboveTheGoldAndTakesItOffOtherwise()
+    public void PurchaseIsRefusedAboveTheGoldAndTakesItOffOtherwise()
     {
         Game.Reset();
         PlayerPrefs.SetInt("GOLD_NUMBER", 120);

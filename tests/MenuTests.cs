@@ -3,12 +3,12 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1, 2, 3 and 16 of design.md, through the example's scenes: boot, the classic and
+/// <summary>Through the example's scenes: boot, the classic and
 /// timed rounds, pause, restart and the ways home.</summary>
 public class MenuTests
 {
     [Fact]
-    public void Job01_BootMakesManagersAndSwordsThenTheMenuLoadsWithItsMusic()
+    public void BootMakesManagersAndSwordsThenTheMenuLoadsWithItsMusic()
     {
         Game.Reset();
         Player.Load();
@@ -29,7 +29,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job02_PlayGameSplitsTheClassicItemAndStartsAClassicRound()
+    public void PlayGameSplitsTheClassicItemAndStartsAClassicRound()
     {
         Game.Reset();
         Game.BootToMenu();
@@ -49,7 +49,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job03_PlayGameTimeBasedShowsOneMinuteThenCountsDown()
+    public void PlayGameTimeBasedShowsOneMinuteThenCountsDown()
     {
         Game.Reset();
         Game.BootToMenu();
@@ -69,7 +69,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void Job16_PauseResumeRestartGoHomeAndCloseTheResultWindow()
+    public void PauseResumeRestartGoHomeAndCloseTheResultWindow()
     {
         Game.Reset();
         Game.BootToMenu();

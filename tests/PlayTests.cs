@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>Jobs 4 to 8 and 10 to 14 of design.md, through the example's scenes and prefabs: waves,
+/// <summary>Through the example's scenes and prefabs: waves,
 /// slices, combos, lives, bombs, gold, extra life and time, the piñata, the frenzy and level-ups.
 /// A round is played with swipes as a player makes them.</summary>
 public class PlayTests
@@ -117,7 +117,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job04_WavesThrowPooledCandiesAndBombsJoinTheFifthWave()
+    public void WavesThrowPooledCandiesAndBombsJoinTheFifthWave()
     {
         StartRound("PlayGameTimeBased", 4);
         var thrown = new List<CandyObject>();
@@ -138,7 +138,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job05_ASwipeThroughACandyScoresOneSplashesSparksAndSounds()
+    public void ASwipeThroughACandyScoresOneSplashesSparksAndSounds()
     {
         StartRound("PlayGame", 5);
         var sliced = new List<CandyObject>();
@@ -167,7 +167,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job06_ThreeSlicesWithinAFifthOfASecondAddFourAndShowTheT3Label()
+    public void ThreeSlicesWithinAFifthOfASecondAddFourAndShowTheT3Label()
     {
         StartRound("PlayGameTimeBased", 6);
         ProgressManager.CurrentLevel = 4;       // as after two level-ups: waves of four or five
@@ -192,7 +192,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job07_ThreeMissedCandiesTakeTheLivesAndOpenTheResultWindow()
+    public void ThreeMissedCandiesTakeTheLivesAndOpenTheResultWindow()
     {
         StartRound("PlayGame", 7);
         var lives = new List<int>();
@@ -222,7 +222,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job08_ASlicedBombEndsTheClassicRoundAndShakesTheCamera()
+    public void ASlicedBombEndsTheClassicRoundAndShakesTheCamera()
     {
         StartRound("PlayGame", 8);
         int died = 0;
@@ -239,7 +239,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job08_ASlicedBombTakesFiveSecondsOffTheTimedClock()
+    public void ASlicedBombTakesFiveSecondsOffTheTimedClock()
     {
         StartRound("PlayGameTimeBased", 8);
         var clock = new List<float>();
@@ -256,7 +256,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job10_EachGoldCandySlicedAddsOneGoldAndFliesACoin()
+    public void EachGoldCandySlicedAddsOneGoldAndFliesACoin()
     {
         StartRound("PlayGameTimeBased", 10);
         Func<CandyObject, bool> gold = c => c.powerUpType == GameConstants.POWERUPS_ENUM.gold;
@@ -279,7 +279,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job11_AnExtraLifeCandyGivesBackALostLife()
+    public void AnExtraLifeCandyGivesBackALostLife()
     {
         StartRound("PlayGame", 11);
         var lives = new List<int>();
@@ -304,7 +304,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job11_AnExtraTimeCandyAddsTwelveSecondsUpToSixty()
+    public void AnExtraTimeCandyAddsTwelveSecondsUpToSixty()
     {
         StartRound("PlayGameTimeBased", 11);
         var clock = new List<float>();
@@ -330,7 +330,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job12_ThreeHitsOnThePinataStartTheFrenzy()
+    public void ThreeHitsOnThePinataStartTheFrenzy()
     {
         StartRound("PlayGameTimeBased", 12);
         int hits = 0, frenzy = 0;
@@ -361,7 +361,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job13_TheFrenzyGhostsALiveBombCostsNoLifeAndEndsAfterTenSeconds()
+    public void TheFrenzyGhostsALiveBombCostsNoLifeAndEndsAfterTenSeconds()
     {
         StartRound("PlayGame", 13);
         PlayUntil(() => Whole().Exists(IsBomb), IsCandy);
@@ -393,7 +393,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void Job14_TenSlicesRaiseTheLevel()
+    public void TenSlicesRaiseTheLevel()
     {
         StartRound("PlayGameTimeBased", 14);
         var levels = new List<int>();

@@ -2,11 +2,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Rules the jobs rest on: the event hub, the candy draw and the bomb's toll on the clock.</summary>
+/// <summary>Rules the game rests on: the event hub, the candy draw and the bomb's toll on the clock.</summary>
 public class RuleTests
 {
     [Fact]
-    public void Rule_InitializeKeepsListenersAndABroadcastOutlivesListenersThatLeave()
+    public void InitializeKeepsListenersAndABroadcastOutlivesListenersThatLeave()
     {
         Game.Reset();
         var heard = new List<string>();
@@ -23,7 +23,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Rule_SpecialCandiesComeOnlyWhenAskedForAndOnlyInTheirMode()
+    public void SpecialCandiesComeOnlyWhenAskedForAndOnlyInTheirMode()
     {
         Game.Reset();
         UnityEngine.Random.InitState(7);
@@ -47,7 +47,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void Rule_ABombTakesNoTimeWhenFiveSecondsOrLessRemain()
+    public void ABombTakesNoTimeWhenFiveSecondsOrLessRemain()
     {
         Game.Reset();
         Setup.timeBasedLevel = true;

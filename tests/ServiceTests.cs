@@ -6,11 +6,11 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>Jobs 9, 15, 21, 22 and 25 of design.md: the clock, the score, the video reward, the sound toggle, analytics.</summary>
+/// <summary>The clock, the score, the video reward, the sound toggle, analytics.</summary>
 public class ServiceTests
 {
     [Fact]
-    public void Job09_TimedRoundCountsSixtySecondsDownAndTimesOutOnce()
+    public void TimedRoundCountsSixtySecondsDownAndTimesOutOnce()
     {
         Game.Reset();
         Setup.timeBasedLevel = true;
@@ -36,7 +36,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job15_ScoreAndBestOfEachModeAreKeptAndReported()
+    public void ScoreAndBestOfEachModeAreKeptAndReported()
     {
         Game.Reset();
         var sent = new List<(int score, int best)>();
@@ -77,7 +77,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job21_WatchedVideoAddsTenGoldAndNoReadyAdAddsNothing()
+    public void WatchedVideoAddsTenGoldAndNoReadyAdAddsNothing()
     {
         Game.Reset();
         PlayerPrefs.SetInt("GOLD_NUMBER", 5);
@@ -103,7 +103,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job22_SoundToggleIsKeptAndAnnounced()
+    public void SoundToggleIsKeptAndAnnounced()
     {
         Game.Reset();
         GameObject go = new GameObject("Managers");
@@ -125,7 +125,7 @@ public class ServiceTests
     }
 
     [Fact]
-    public void Job25_KpiEventsReachAmplitude()
+    public void KpiEventsReachAmplitude()
     {
         Game.Reset();
         TextWriter console = Console.Out;

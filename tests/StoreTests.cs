@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 15 (the timed best), 17, 18, 19, 20, 23, 24 and 26 of design.md, through the
+/// <summary>The timed best, then, through the
 /// example's scenes: the result window's gifts, the store, the dialogs and the demo slash.</summary>
 public class StoreTests
 {
@@ -35,7 +35,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job15_TimedBestIsReadAtTheStartAndALowerScoreLeavesIt()
+    public void TimedBestIsReadAtTheStartAndALowerScoreLeavesIt()
     {
         Game.Reset();
         UnityEngine.Random.InitState(3);
@@ -63,7 +63,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job17_FreeGoldGiftTopsGoldUpToAHundredSpreadsCoinsThenOffersAPrize()
+    public void FreeGoldGiftTopsGoldUpToAHundredSpreadsCoinsThenOffersAPrize()
     {
         Game.Reset();
         PlayerPrefs.SetInt("GOLD_NUMBER", 40);
@@ -89,7 +89,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job18_PrizeSpendsAHundredGoldOnALockedItemAndNamesIt()
+    public void PrizeSpendsAHundredGoldOnALockedItemAndNamesIt()
     {
         Game.Reset();
         UnityEngine.Random.InitState(1);
@@ -121,7 +121,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job19_ChooserTabsReorderAndOnlyUnlockedItemsAreSelected()
+    public void ChooserTabsReorderAndOnlyUnlockedItemsAreSelected()
     {
         Game.Reset();
         PlayerPrefs.SetString(Setup.SWORD_2_INDEX, "true");
@@ -152,7 +152,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job20_LockedSwordOpensThePurchaseWindowThatSpinsAndUnlocksOneForAHundredGold()
+    public void LockedSwordOpensThePurchaseWindowThatSpinsAndUnlocksOneForAHundredGold()
     {
         Game.Reset();
         PlayerPrefs.SetInt("GOLD_NUMBER", 100);
@@ -193,7 +193,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job23_CreditsDialogShowsAndHides()
+    public void CreditsDialogShowsAndHides()
     {
         Game.Reset();
         Game.BootToMenu();
@@ -207,7 +207,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job24_ShareReachesTheAndroidActivityWithTheMessageAndTheLink()
+    public void ShareReachesTheAndroidActivityWithTheMessageAndTheLink()
     {
         Game.Reset();
         Game.BootToMenu();
@@ -221,7 +221,7 @@ public class StoreTests
     }
 
     [Fact]
-    public void Job26_AfterASwordGiftMoverWalksMyFileWithTheNewSword()
+    public void AfterASwordGiftMoverWalksMyFileWithTheNewSword()
     {
         Game.Reset();
         PlayerPrefs.SetInt("GOLD_NUMBER", 100);
