@@ -65,7 +65,7 @@ public class ObjectsWave : MonoBehaviour {
 		// The int Random.Range excludes its upper bound, so the last top location is never picked.
 		int randomeIntValue = Random.Range(0 , Setup.topLocations.Count -1);
 		Vector3 location = Setup.topLocations[randomeIntValue];
-		GameObject horseTransform = ((GameObject)Instantiate(CandyGenerator.horsePrefab));
+		GameObject horseTransform = Instantiate(CandyGenerator.horsePrefab);
 		horseTransform.name = "Horse Clone";
 		horseTransform.transform.position = location;
 	}

@@ -157,7 +157,7 @@ public class UIManager : MonoBehaviour {
 
 		confirmButton.gameObject.SetActive(true);
 		cancelButton.gameObject.SetActive(true);
-		cancelButton.GetComponent<RectTransform>().anchoredPosition = (Vector2)localPosition;
+		cancelButton.GetComponent<RectTransform>().anchoredPosition = localPosition;
 	}
 
     void CloseDontHaveEnough() {
