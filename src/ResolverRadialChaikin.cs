@@ -38,9 +38,8 @@ public class ResolverRadialChaikin {
 				smooth(input, output);
 				tmp.Clear();
 				tmp.AddRange(output);
-				// Swaps the lists so the next pass reads the last result; after an odd number of
-				// swaps the result sits in the caller's original input list.
-				var swap = output; input = tmp; output = swap;
+				// The next pass reads the last result from its copy in tmp; output keeps it.
+				input = tmp;
 			}
 		}
 	}
