@@ -67,14 +67,14 @@ public class IndividualItemPurchaseDialog:MonoBehaviour {
 			// tickedValue indexes the thumbnail list; the selection-index table maps it to the
 			// real item index.
 			int tickerValue = Setup.bladSelectionIndex [tickedValue];
-			// Purchase is confirmed at the fixed item price regardless of the stored price.
-			GlobalEventManager.Broadcast<int,int> (GlobalEvent.CONFIRM_PURCHASE_ITEM, tickerValue, GameConstants.ITEM_PRICE_VALUE);
+			// Purchase is confirmed at a fixed 100 regardless of the stored price.
+			GlobalEventManager.Broadcast<int,int> (GlobalEvent.CONFIRM_PURCHASE_ITEM, tickerValue, 100);
 			GlobalEventManager.Broadcast<int, bool> (GlobalEvent.SWORD_SELECTION_CHANGED, tickerValue, true);
 			bladsRebon.gameObject.SetActive (true);
 			backgroundsRebon.gameObject.SetActive (false);
 		} else {			
 			int backData = Setup.backgroundSelectionIndex [tickedValue];
-			GlobalEventManager.Broadcast<int,int> (GlobalEvent.CONFIRM_PURCHASE_ITEM, backData,GameConstants.ITEM_PRICE_VALUE); 
+			GlobalEventManager.Broadcast<int,int> (GlobalEvent.CONFIRM_PURCHASE_ITEM, backData,100); 
 			bladsRebon.gameObject.SetActive (false);
 			backgroundsRebon.gameObject.SetActive (true);
 			GlobalEventManager.Broadcast<int>(GlobalEvent.BACKGROUND_SELECTION_CHANGED, backData);

@@ -120,7 +120,7 @@ public class PlayerManager : MonoBehaviour {
 	/// SaveNumberOfGolds.
 	/// </summary>
 	public static bool UserHaveEnoughMoneyForGifts() {
-		return goldNumberStatic >= GameConstants.ITEM_PRICE_VALUE;
+		return goldNumberStatic >= 100;
 	}
 	
 	private void SendResultInformation() {
@@ -242,7 +242,8 @@ public class PlayerManager : MonoBehaviour {
 			// A purchase the player cannot afford is ignored without any notice to the caller.
 			if((goldsNumber - valueInGolds) >= 0) {
 				// we have enough money
-				SaveNumberOfGolds(goldsNumber - valueInGolds);
+				int num = goldsNumber - valueInGolds;
+				SaveNumberOfGolds(num);
 			}
 	}
 	

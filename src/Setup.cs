@@ -1563,7 +1563,7 @@ public class Setup : MonoBehaviour
     {
         // This reads the lists from the last FillInSwords call, so they must be filled beforehand.
         // Gold of exactly 100 counts as not enough.
-        if (PlayerManager.goldNumberStatic <= GameConstants.ITEM_PRICE_VALUE)
+        if (PlayerManager.goldNumberStatic <= 100)
         {
             return false;           // user doesnt have the credits, lets continue the show without something
         }
@@ -1583,7 +1583,7 @@ public class Setup : MonoBehaviour
     public static bool HaveBackgroundGifts()
     {
         // Like HaveSwordGifts, this relies on the lists from an earlier FillInBackgrounds call.
-        if (PlayerManager.goldNumberStatic <= GameConstants.ITEM_PRICE_VALUE)
+        if (PlayerManager.goldNumberStatic <= 100)
         {
             return false;               // user doesnt have the credits, lets continue the show without something
         }
